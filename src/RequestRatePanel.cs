@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class RequestRatePanel : MonoBehaviour {
+
+	public GameObject requestLikePanel;
+	public GameObject requestRatePanel;
+
+	public void dontLike()
+	{
+		AudioManager.Instance.PlayClickSound();
+		Destroy (this.gameObject);
+		Resources.UnloadUnusedAssets ();
+	}
+
+	public void like()
+	{
+		AudioManager.Instance.PlayClickSound();
+		// Removes the first question for good; the rate panel shows in its place.
+		Destroy (requestLikePanel);
+		requestRatePanel.SetActive (true);
+	}
+
+	public void noThanks()
+	{
+		AudioManager.Instance.PlayClickSound();
+		Destroy (this.gameObject);
+		Resources.UnloadUnusedAssets ();
+	}
+
+	public void rate()
+	{
+		AudioManager.Instance.PlayClickSound();
+		// Uses the same key as RequestRateLogic.KEY_HAS_RATED; both strings must stay equal.
+		GamePlayerPrefs.SetInt ("KEY_HAS_RATED", 1);
+		CrossPlatform.Instance.RateGame ("YOUR_APP_ID");
+		Destroy (this.gameObject);
+		Resources.UnloadUnusedAssets ();
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class TakeScreenShot : MonoBehaviour {
+
+	/// <summary>
+	/// Static, so the numbering goes on across scenes and later shots don't overwrite earlier
+	/// files.
+	/// </summary>
+	private static int count = 0;
+	// Use this for initialization
+	void Start () {
+		DontDestroyOnLoad (this.gameObject);
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		if (Input.GetKeyDown (KeyCode.S)) 
+		{
+			count++;
+			// The path is absolute, so it works only on a machine where that folder exists.
+			ScreenCapture.CaptureScreenshot ("/Users/player/Desktop/screenshot" + count + ".png");
+		}
+	}
+}
