@@ -191,12 +191,16 @@ public class GameLogic : MonoBehaviour
 	void OnEnable(){
 		LeanTouch.OnFingerDown += OnDown;
 		LeanTouch.OnFingerUp += OnUp;
+		LeanTouch.OnGesture += OnGesture;
+		LeanTouch.OnFingerTap += OnTap;
 		CrossPlatform.Instance.OnRewardVideoCompleteEvent.AddListener (OnVideoWatched);
 		CrossPlatform.Instance.OnWaittingTaskFinishedEvent.AddListener(OnWaitingTaskFinished);
 	}
 	void OnDisable(){
 		LeanTouch.OnFingerDown -= OnDown;
 		LeanTouch.OnFingerUp -= OnUp;
+		LeanTouch.OnGesture -= OnGesture;
+		LeanTouch.OnFingerTap -= OnTap;
 		CrossPlatform.Instance.OnRewardVideoCompleteEvent.RemoveListener (OnVideoWatched);
 		CrossPlatform.Instance.OnWaittingTaskFinishedEvent.RemoveListener(OnWaitingTaskFinished);
 	}

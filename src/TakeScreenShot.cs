@@ -18,8 +18,8 @@ public class TakeScreenShot : MonoBehaviour {
 		if (Input.GetKeyDown (KeyCode.S)) 
 		{
 			count++;
-			// The path is absolute, so it works only on a machine where that folder exists.
-			ScreenCapture.CaptureScreenshot ("/Users/player/Desktop/screenshot" + count + ".png");
+			// A relative path, which the engine puts in the working folder.
+			ScreenCapture.CaptureScreenshot ("screenshot" + count + ".png");
 		}
 	}
 }

@@ -1,0 +1,9 @@
+public enum GameState
+{
+	WaitForStart,
+	Playing,
+	Pause,
+	WaitForContinue,
+	GameOver,
+	LevelComplete
+}
