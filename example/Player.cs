@@ -50,13 +50,15 @@ public static class Player
         return Status();
     }
 
+    // A click where no such button shows does nothing, as on the device.
     static void Click(string objectName, string method)
     {
         GameObject go = GameObject.Find(objectName);
         UIButton button = go ? go.GetComponent<UIButton>() : null;
-        if (button == null || button.method != method)
-            throw new ArgumentException("no active button " + objectName + " calling " + method);
-        button.target.GetType().GetMethod(method).Invoke(button.target, null);
+        if (button != null && button.method == method)
+            button.target.GetType().GetMethod(method).Invoke(button.target, null);
+        else
+            Console.WriteLine("(no button " + objectName + " calling " + method + " shows)");
     }
 
     public static string Status()
@@ -72,12 +74,16 @@ public static class Player
             if (head)
                 parts.Add(string.Format(CultureInfo.InvariantCulture, "snake z {0:0.0} angle {1:0} {2}", head.transform.position.z,
                     head.transform.eulerAngles.z, head.transform.Find("ball").GetComponent<MeshRenderer>().materials[0].name));
+            parts.Add(string.Format(CultureInfo.InvariantCulture, "camera z {0:0.0} | rings to z {1:0} | tunnel to z {2:0}",
+                GameObject.Find("Main Camera").transform.position.z, Furthest("Spawner"), Furthest("Tunnel")));
             var panels = new List<string>();
             foreach (GameObject panel in new[] { logic.gameStartPanel, logic.gameOverPanel, logic.gameContinuePanel, logic.levelProgress,
                 GameObject.Find("LikePanel"), GameObject.Find("RatePanel") })
                 if (panel && panel.activeInHierarchy)
                     panels.Add(panel.name);
             parts.Add("panels [" + string.Join(", ", panels) + "]");
+            if (logic.gameStartPanel.activeInHierarchy)
+                parts.Add("decoration angle " + GameObject.Find("Decoration").transform.eulerAngles.z.ToString("0", CultureInfo.InvariantCulture));
             Shown(parts, "countdown", logic.timeCountDownText);
             Shown(parts, "game over score", logic.gameOverScoreText);
             Shown(parts, "best", logic.bestScoreText);
@@ -88,6 +94,15 @@ public static class Player
         else if (GameObject.Find("Slider"))
             parts.Add("loading " + GameObject.Find("Slider").GetComponent<UnityEngine.UI.Slider>().value);
         return string.Join(" | ", parts);
+    }
+
+    static float Furthest(string parent)
+    {
+        float z = float.NaN;
+        Transform t = GameObject.Find(parent).transform;
+        for (int i = 0; i < t.childCount; i++)
+            z = float.IsNaN(z) ? t.GetChild(i).position.z : Math.Max(z, t.GetChild(i).position.z);
+        return z;
     }
 
     static void Shown(List<string> parts, string label, TMP_Text text, string value = null)

@@ -167,7 +167,7 @@ public static class Scenes
         Sphere(block, true, 0, radius, 0);
         Make("CountText", block, y: Radius).AddComponent<TextMeshPro>();
         if (midpoint)
-            Sphere(Make("midpoint", root, "MidPoint", Radius, -2, false), true, 0, 1.1f, 0);
+            Sphere(Make("midpoint", root, "MidPoint", Radius, -2.5f, false), true, 0, 1.2f, 0);
         return root;
     }
 
