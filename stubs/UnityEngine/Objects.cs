@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, default);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, true, position);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, default);
@@ -216,7 +214,7 @@ namespace UnityEngine
         internal float localAngle;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         internal Transform root => parentTransform ? parentTransform.root : this;
 

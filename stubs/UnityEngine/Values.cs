@@ -60,8 +60,6 @@ namespace UnityEngine
         public static void InitState(int seed) => random = new System.Random(seed);
 
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : random.Next(minInclusive, maxExclusive);
-
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
     }
 
     public static class Time
@@ -69,8 +67,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
 
         public static float deltaTime => EngineHost.Step;
-
-        public static float fixedDeltaTime => EngineHost.Step;
 
         public static int frameCount { get; internal set; }
     }

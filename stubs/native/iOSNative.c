@@ -38,7 +38,11 @@ void HideBannerAD_(void) { say("banner hidden", "", ""); }
 void LoadScreenAD_(void) { say("LoadScreenAD", "", ""); }
 void LoadRewardAD_(void) { say("LoadRewardAD", "", ""); }
 void ShowScreenAD_(void) { say("full-screen ad shown", "", ""); }
-int isNetworkAvailable_(void) { return 1; }
+int isNetworkAvailable_(void)
+{
+    say("the network is up", "", "");
+    return 1;
+}
 void LoadCBScreenAD_(const char *adid, const char *appsign) { say("LoadCBScreenAD %s %s", adid, appsign); }
 
 void LoadVGScreenAD_(const char *adid, const char *rewardPlacementid, const char *screenPlacementid)
