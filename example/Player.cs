@@ -74,7 +74,7 @@ public static class Player
             if (head)
                 parts.Add(string.Format(CultureInfo.InvariantCulture, "snake z {0:0.0} angle {1:0} {2}", head.transform.position.z,
                     head.transform.eulerAngles.z, head.transform.Find("ball").GetComponent<MeshRenderer>().materials[0].name));
-            parts.Add(string.Format(CultureInfo.InvariantCulture, "camera z {0:0.0} | rings to z {1:0} | tunnel to z {2:0}",
+            parts.Add(string.Format(CultureInfo.InvariantCulture, "camera z {0:0.0} | rings to z {1} | tunnel to z {2}",
                 GameObject.Find("Main Camera").transform.position.z, Furthest("Spawner"), Furthest("Tunnel")));
             var panels = new List<string>();
             foreach (GameObject panel in new[] { logic.gameStartPanel, logic.gameOverPanel, logic.gameContinuePanel, logic.levelProgress,
@@ -96,13 +96,13 @@ public static class Player
         return string.Join(" | ", parts);
     }
 
-    static float Furthest(string parent)
+    static string Furthest(string parent)
     {
-        float z = float.NaN;
         Transform t = GameObject.Find(parent).transform;
+        float z = float.MinValue;
         for (int i = 0; i < t.childCount; i++)
-            z = float.IsNaN(z) ? t.GetChild(i).position.z : Math.Max(z, t.GetChild(i).position.z);
-        return z;
+            z = Math.Max(z, t.GetChild(i).position.z);
+        return t.childCount == 0 ? "-" : z.ToString("0", CultureInfo.InvariantCulture);
     }
 
     static void Shown(List<string> parts, string label, TMP_Text text, string value = null)
