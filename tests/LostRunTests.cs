@@ -66,7 +66,9 @@ public class LostRunTests : Played
     {
         Lose();
         StubRewardNextVideo(0);
-        Do("up", "wait 1", "click ContinueButton WatchVideoContinueGame", "wait 1");
+        Do("up", "wait 1");
+        Assert.True(Logic.gameContinuePanel.activeSelf);
+        Do("click ContinueButton WatchVideoContinueGame", "wait 1");
         Assert.True(Logic.gameOverPanel.activeSelf);
     }
 
