@@ -17,7 +17,7 @@ namespace Lean.Touch
     {
         public static event Action<LeanFinger> OnFingerDown, OnFingerUp, OnFingerTap;
         public static event Action<List<LeanFinger>> OnGesture;
-        public float TapThreshold = 0.2f;
+        const float TapThreshold = 0.2f;
         LeanFinger finger;
 
         public static bool GuiInUse => false;
