@@ -610,9 +610,9 @@ public class CreateBlockandBall : MonoBehaviour
             {
                 if (elements[i] != null)
                 {
-                    // SetLoops(-1) repeats forever; nothing here kills the tween when the block is
+                    // SetLoops(-1) repeats forever; the link kills the tween when the block is
                     // destroyed.
-                    var seq = DOTween.Sequence().SetLoops(-1);
+                    var seq = DOTween.Sequence().SetLoops(-1).SetLink(elements[i]);
                     seq.Append(elements[i].transform
                         .DOLocalRotate(new Vector3(0, 0, direction * 360), duration, RotateMode.LocalAxisAdd)
                         .SetEase(Ease.Linear));
@@ -730,7 +730,7 @@ public class CreateBlockandBall : MonoBehaviour
             {
                 if (elements[i] != null)
                 {
-                    var seq = DOTween.Sequence().SetLoops(-1);
+                    var seq = DOTween.Sequence().SetLoops(-1).SetLink(elements[i]);
                     seq.Append(elements[i].transform
                         .DOLocalRotate(new Vector3(0, 0, direction * 360), duration, RotateMode.LocalAxisAdd)
                         .SetEase(Ease.Linear));
@@ -842,7 +842,7 @@ public class CreateBlockandBall : MonoBehaviour
             {
                 if (elements[i] != null)
                 {
-                    var seq = DOTween.Sequence().SetLoops(-1);
+                    var seq = DOTween.Sequence().SetLoops(-1).SetLink(elements[i]);
                     seq.Append(elements[i].transform
                         .DOLocalRotate(new Vector3(0, 0, direction * 360), duration, RotateMode.LocalAxisAdd)
                         .SetEase(Ease.Linear));

@@ -454,7 +454,8 @@ public class GameLogic : MonoBehaviour
 	void ShowContinuePanel ()
 	{
 		gameContinuePanel.SetActive (true);
-		Sequence mySequence = DOTween.Sequence ().SetLoops (-1);
+		// The pulse stops when the panel hides, so a later continue starts a single new one.
+		Sequence mySequence = DOTween.Sequence ().SetLoops (-1).SetLink (gameContinuePanel, LinkBehaviour.KillOnDisable);
 		mySequence.Append (continueBtnBg.DOScale (1.1f, 0.5f).SetEase (Ease.Linear));
 		mySequence.Append (continueBtnBg.DOScale (1.0f, 0.5f).SetEase (Ease.Linear));
 		InvokeRepeating ("CountDown", 1.0f, 1.0f);

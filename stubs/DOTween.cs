@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): sequences and the transform and text tweens the game uses, advanced
-// every frame from a hidden DontDestroyOnLoad object; a tween whose target is destroyed is dropped.
+// every frame from a hidden DontDestroyOnLoad object; a tween whose target or linked object is destroyed
+// (or, linked to kill on disable, whose linked object is hidden) is dropped.
 using System;
 using System.Collections.Generic;
 using TMPro;
@@ -19,6 +20,18 @@ namespace DG.Tweening
         LocalAxisAdd
     }
 
+    public enum LoopType
+    {
+        Restart,
+        Incremental
+    }
+
+    public enum LinkBehaviour
+    {
+        KillOnDisable,
+        KillOnDestroy
+    }
+
     public delegate void TweenCallback();
 
     public class Tween
@@ -27,6 +40,8 @@ namespace DG.Tweening
         internal int loops = 1;
         internal Ease ease;
         internal Object target;
+        internal GameObject link;
+        internal LinkBehaviour linkBehaviour;
         // Reads the start value when the tween starts and gives the setter for a position from 0 to 1.
         internal Func<Action<float>> setup;
         internal TweenCallback callback;
@@ -37,7 +52,8 @@ namespace DG.Tweening
         float elapsed;
         int loop;
 
-        bool Dead => killed || (!ReferenceEquals(target, null) && !target) || children.Exists(c => c.tween.Dead);
+        bool Dead => killed || (!ReferenceEquals(target, null) && !target) || children.Exists(c => c.tween.Dead) ||
+            (!ReferenceEquals(link, null) && (!link || linkBehaviour == LinkBehaviour.KillOnDisable && !link.activeInHierarchy));
 
         void Goto(float t)
         {
@@ -202,9 +218,17 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetLoops<T>(this T t, int loops) where T : Tween
+        // Both loop types play on from where the last loop ended, as the transform tweens here are relative.
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
             t.loops = loops;
+            return t;
+        }
+
+        public static T SetLink<T>(this T t, GameObject gameObject, LinkBehaviour behaviour = LinkBehaviour.KillOnDestroy) where T : Tween
+        {
+            t.link = gameObject;
+            t.linkBehaviour = behaviour;
             return t;
         }
 
