@@ -63,10 +63,10 @@ public class CreateBlockandBall : MonoBehaviour
     [Header("每个障碍相隔多远")] public float intervalZ = 48f;
 
     /// <summary>
-    /// Balls sit between two slots: 67.5 is 1.5 of the 45-degree gap in an 8-slot ring, and 45 is
-    /// half of the 90-degree gap in a 4-slot ring.
+    /// A ball sits half a slot past the angle of its free slot: 22.5 is half of the 45-degree gap in
+    /// an 8-slot ring, and 45 is half of the 90-degree gap in a 4-slot ring.
     /// </summary>
-    private float mBallAngleOffset = 67.5f;
+    private float mBallAngleOffset = 22.5f;
     private float mLongBallAngleOffset = 45f;
 
     /// <summary>

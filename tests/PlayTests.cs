@@ -63,7 +63,7 @@ public class PlayTests : Played
     [InlineData(15, "BlockLong Block BlockBox BlockCross", "")]
     public void EachLevelBandMakesItsLayoutsThenOneEndBlockAfterTheCount(int level, string made, string notMade)
     {
-        var layouts = RunThrough(level);
+        var layouts = RunThrough(level, BallsSitHalfASlotPastAFreeSlot);
         var rings = layouts.Where(p => !p.Value.SequenceEqual(new[] { "SpeedUp" })).ToList();
         Assert.Equal(TheGame.Instance.ObstacleCounts + 1, rings.Count);
         Assert.Equal(new[] { "EndBlock" }, rings.Last().Value);
@@ -72,6 +72,16 @@ public class PlayTests : Played
         var all = layouts.SelectMany(p => p.Value).ToHashSet();
         Assert.Subset(all, made.Split(' ').ToHashSet());
         Assert.Empty(all.Intersect(notMade.Split(' ')));
+    }
+
+    static void BallsSitHalfASlotPastAFreeSlot()
+    {
+        foreach (Transform ball in Children("Spawner").Where(c => Named(c, "Ball")))
+        {
+            var blocks = Children("Spawner").Where(c => c.position.z == ball.position.z && IsBlock(c)).ToList();
+            float half = blocks.Exists(c => Named(c, "Block")) ? 22.5f : 45;
+            Assert.DoesNotContain(blocks, b => System.Math.Abs(Turned(b.eulerAngles.z, ball.eulerAngles.z - half)) < 1);
+        }
     }
 
     [Fact]
