@@ -15,9 +15,9 @@ public class RotateForevery : MonoBehaviour {
 	IEnumerator Start () {
 		// The wait staggers objects that share the same settings so they do not turn in step.
 		yield return new WaitForSeconds(waitTime);
-		Sequence mySequence = DOTween.Sequence ().SetLoops (-1);
-		// Adding the angles relative to the current rotation on an endless loop gives a steady
-		// spin, with no snap back between loops.
+		Sequence mySequence = DOTween.Sequence ().SetLoops (-1, LoopType.Incremental);
+		// Adding the angles relative to the current rotation on an endless incremental loop gives
+		// a steady spin, with no snap back between loops.
 		mySequence.Append (transform.DOLocalRotate (angles, speedTime, RotateMode.LocalAxisAdd).SetEase (Ease.Linear));
 	}
 }
