@@ -7,8 +7,15 @@ public class TakeScreenShot : MonoBehaviour {
 	/// files.
 	/// </summary>
 	private static int count = 0;
+	// The one kept instance; a copy from a later load of its scene removes itself.
+	private static TakeScreenShot instance;
 	// Use this for initialization
 	void Start () {
+		if (instance) {
+			Destroy (this.gameObject);
+			return;
+		}
+		instance = this;
 		DontDestroyOnLoad (this.gameObject);
 	}
 	
