@@ -25,7 +25,7 @@ public class GameLogic : MonoBehaviour
 	private int currentScore;
 	private float mSpeed;
 	private List<GameObject> mSnakeBalls;
-	private Transform mTrial;
+	private Transform mTrail;
 	private Transform mFire;
 	private GameObject mContactBlock;
 	private float mContactPosZ;
@@ -118,38 +118,38 @@ public class GameLogic : MonoBehaviour
 	{
 		body = snakehead.transform.GetComponent<Rigidbody> ();
 		snakehead.AddComponent<SnakeHeadBehaviour> ();
-		SphereCollider box = snakehead.GetComponent<SphereCollider> ();
-		box.enabled = true;
+		SphereCollider sphereCollider = snakehead.GetComponent<SphereCollider> ();
+		sphereCollider.enabled = true;
 		snakehead.tag = "SnakeHead";
 		mSnakehead = snakehead;
 	}
 
 	GameObject CreateSnakeBall (float posZ, float rotationZ)
 	{
-		GameObject SnakeBall2 = Instantiate (SnakeHeadPrefabs, new Vector3 (0, 0, posZ), Quaternion.identity);
-		SnakeBall2.transform.eulerAngles = new Vector3 (0, 0, rotationZ);
-		SnakeBall2.tag = "SnakeHead";
-		mSnakeBalls.Add (SnakeBall2);
-		Transform ball = SnakeBall2.transform.Find ("ball");
+		GameObject snakeBall = Instantiate (SnakeHeadPrefabs, new Vector3 (0, 0, posZ), Quaternion.identity);
+		snakeBall.transform.eulerAngles = new Vector3 (0, 0, rotationZ);
+		snakeBall.tag = "SnakeHead";
+		mSnakeBalls.Add (snakeBall);
+		Transform ball = snakeBall.transform.Find ("ball");
 		setBallColor (ball.gameObject);
-		return SnakeBall2;
+		return snakeBall;
 	}
 
 	void setBallColor (GameObject ballobject)
 	{
-		MeshRenderer stickRenderer = ballobject.GetComponent<MeshRenderer> ();
+		MeshRenderer ballRenderer = ballobject.GetComponent<MeshRenderer> ();
 		Material mat = materials [mColorType];
 		// Both material slots get the same colour, so the ball shows one colour whichever slot a
 		// face uses.
-		stickRenderer.materials = new Material[]{mat,mat};
-		Color factoryColor=mat.color;
-		factoryColor.a = 0.9f;
-		// The trail is looked up on the ball's parent, so each call leaves mTrial pointing at the
+		ballRenderer.materials = new Material[]{mat,mat};
+		Color trailColor=mat.color;
+		trailColor.a = 0.9f;
+		// The trail is looked up on the ball's parent, so each call leaves mTrail pointing at the
 		// last ball coloured.
-		mTrial = ballobject.transform.parent.gameObject.transform.Find ("trail");
-		mTrial.gameObject.GetComponent<TrailRenderer> ().startColor = factoryColor;
-		factoryColor.a = 0.2f;
-		mTrial.gameObject.GetComponent<TrailRenderer> ().endColor = factoryColor;			
+		mTrail = ballobject.transform.parent.Find ("trail");
+		mTrail.gameObject.GetComponent<TrailRenderer> ().startColor = trailColor;
+		trailColor.a = 0.2f;
+		mTrail.gameObject.GetComponent<TrailRenderer> ().endColor = trailColor;			
 	}
 
 	void AddExplodeEffect (float posZ, float rotationZ)
@@ -174,8 +174,7 @@ public class GameLogic : MonoBehaviour
 				}
 			}
 			//物理旋转
-			Vector3 v3 = new Vector3 (0, 0, mSnakehead.transform.eulerAngles.z + roateSpeed * rotateDirection);
-			mSnakehead.transform.eulerAngles = v3;
+			mSnakehead.transform.eulerAngles = new Vector3 (0, 0, mSnakehead.transform.eulerAngles.z + roateSpeed * rotateDirection);
 
 			//更新进度条
 			if (Time.frameCount % 3 == 0) {
@@ -265,8 +264,8 @@ public class GameLogic : MonoBehaviour
 		// one; with only one material it stays the same.
 		mColorType=(mColorType+Random.Range (1, materials.Length))%materials.Length;
 		for(int i=0;i<snakeballcount;i++){
-			var stickRenderer = mSnakeBalls[i].transform.Find("ball");
-			setBallColor (stickRenderer.gameObject);
+			var ballMesh = mSnakeBalls[i].transform.Find("ball");
+			setBallColor (ballMesh.gameObject);
 
 		}
 	}
@@ -277,7 +276,7 @@ public class GameLogic : MonoBehaviour
 			Destroy (speedup);
 			AudioManager.Instance.PlaySound (addCoinSound);
 			rotateDirection=0;
-			mFire = mSnakehead.gameObject.transform.Find ("fire");
+			mFire = mSnakehead.transform.Find ("fire");
 			mFire.gameObject.SetActive (true);
 			tempSpeed = mSpeed;
 			isSpeedUping = true;
@@ -320,9 +319,9 @@ public class GameLogic : MonoBehaviour
 				return;
 			parent.tag = "Triggered";
 			//取颜色
-			Transform block_Count = parent.transform.Find ("block/CountText");
-			TextMeshPro mMat = block_Count.GetComponent<TextMeshPro> ();
-			string colorValue=mMat.text;
+			Transform block_Count = parent.Find ("block/CountText");
+			TextMeshPro countText = block_Count.GetComponent<TextMeshPro> ();
+			string colorValue=countText.text;
 			// The obstacle's colour index is read from its count text, so that text must hold a
 			// valid material index.
 			int obstacleColor=MyUtils.GetInt(colorValue);
@@ -347,21 +346,21 @@ public class GameLogic : MonoBehaviour
 				// The count goes below zero only when the head itself is lost, since zero means
 				// the head alone.
 				if (TheGame.Instance.CurrentBalls < 0) {
-					Destroy (mSnakehead.gameObject);
+					Destroy (mSnakehead);
 					HandGameOver ();
 					return;
 				}
 				if (mSnakeBalls.Count > 0) {
-					GameObject bb = mSnakeBalls[mSnakeBalls.Count-1];
-					mSnakeBalls.Remove (bb);
-					Destroy (bb);
+					GameObject lastBall = mSnakeBalls[mSnakeBalls.Count-1];
+					mSnakeBalls.Remove (lastBall);
+					Destroy (lastBall);
 				}
 				setCurrentBalls (TheGame.Instance.CurrentBalls);
 				AudioManager.Instance.PlaySound (gameOverSound);
 			}
 			Destroy (parent.gameObject);
 		} else {
-			Destroy (mSnakehead.gameObject);
+			Destroy (mSnakehead);
 			Destroy (block);
 			HandGameOver ();
 		}
@@ -376,7 +375,7 @@ public class GameLogic : MonoBehaviour
 			effect.transform.eulerAngles = new Vector3 (0, 0, 90*i);
 		}
 		TheGame.Instance.CurrentLevel=TheGame.Instance.CurrentLevel+1;
-		ShowCompleteTextText ();
+		ShowCompleteText ();
 		int bestScore = GamePlayerPrefs.GetInt ("KEY_BEST_SCORE");
 		// Equal scores are written too, so a tied best is submitted to the leaderboard again.
 		if (currentScore >= bestScore) {
@@ -388,7 +387,7 @@ public class GameLogic : MonoBehaviour
 		Invoke ("StartNextLevel", 3.0f);
 	}
 
-	void ShowCompleteTextText ()
+	void ShowCompleteText ()
 	{
 		completeText.gameObject.SetActive (true);
 		Sequence mySequence = DOTween.Sequence ();
