@@ -427,7 +427,7 @@ public class CreateBlockandBall : MonoBehaviour
                     index = useableIndex[tem];
                 }
 
-                elements[index] = CreateBlock(mBlockColorStyle, this.lastPositionZ, mAllAngles[index]);
+                elements[index] = CreateBlock(mBlockColorStyle, lastPositionZ, mAllAngles[index]);
                 allValues.Remove(mBlockColorStyle);
                 if (allValues.Count > 0)
                 {
@@ -449,9 +449,9 @@ public class CreateBlockandBall : MonoBehaviour
             for (int i = 0; i < (ELEMENT_COUNT - 1); i++)
             {
                 randomStart += 1;
-                // Walks the 7 slots after the ball, wrapping with 8 (the same as ELEMENT_COUNT),
-                // and fills them with placeholder style 4.
-                randomStart %= 8;
+                // Walks the 7 slots after the ball, wrapping round the ring, and fills them with
+                // placeholder style 4.
+                randomStart %= ELEMENT_COUNT;
                 elements[randomStart] = CreateBlock(4, lastPositionZ, mAllAngles[randomStart]);
             }
         }
@@ -470,27 +470,27 @@ public class CreateBlockandBall : MonoBehaviour
     // mBlockStyle < 4的时候是颜色 为4的时候是一个占位方块
     GameObject CreateBlock(int mBlockStyle, float posZ, float rotationZ)
     {
-        GameObject elements = Instantiate(BlockPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
-        elements.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
-        elements.transform.SetParent(transform);
-        Transform mCountText = elements.transform.Find("block/CountText");
+        GameObject element = Instantiate(BlockPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
+        element.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
+        element.transform.SetParent(transform);
+        Transform mCountText = element.transform.Find("block/CountText");
         TextMeshPro txt = mCountText.GetComponent<TextMeshPro>();
         txt.text = mBlockStyle + string.Empty;
         txt.gameObject.SetActive(false);
-        Transform block = elements.transform.Find("block");
+        Transform block = element.transform.Find("block");
         MeshRenderer meshRenderer = block.GetComponent<MeshRenderer>();
         // mBlockStyle must be a valid materials index; both submaterials get the same material.
         Material mat = materials[mBlockStyle];
         meshRenderer.materials = new Material[] {mat, mat};
-        return elements;
+        return element;
     }
 
     GameObject CreateBall(float posZ, float rotationZ)
     {
-        GameObject elements = Instantiate(BallPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
-        elements.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
-        elements.transform.SetParent(transform);
-        return elements;
+        GameObject element = Instantiate(BallPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
+        element.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
+        element.transform.SetParent(transform);
+        return element;
     }
 
     /// <summary>
@@ -635,18 +635,18 @@ public class CreateBlockandBall : MonoBehaviour
     // mBlockStyle < 4的时候是颜色 为4的时候是一个占位方块
     GameObject CreateLongBlock(int mBlockStyle, float posZ, float rotationZ)
     {
-        GameObject elements = Instantiate(BlockLongPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
-        elements.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
-        elements.transform.SetParent(transform);
-        Transform mCountText = elements.transform.Find("block/CountText");
+        GameObject element = Instantiate(BlockLongPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
+        element.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
+        element.transform.SetParent(transform);
+        Transform mCountText = element.transform.Find("block/CountText");
         TextMeshPro txt = mCountText.GetComponent<TextMeshPro>();
         txt.text = mBlockStyle + string.Empty;
         txt.gameObject.SetActive(false);
-        Transform block = elements.transform.Find("block");
+        Transform block = element.transform.Find("block");
         MeshRenderer meshRenderer = block.GetComponent<MeshRenderer>();
         Material mat = materials[mBlockStyle];
         meshRenderer.materials = new Material[] {mat, mat};
-        Transform mid = elements.transform.Find("midpoint");
+        Transform mid = element.transform.Find("midpoint");
         // The midpoint is toggled only for colored blocks (style below materials.Length - 1), with
         // a 1-in-4 chance; placeholder blocks keep the prefab's own midpoint state.
         if (mid)
@@ -664,26 +664,26 @@ public class CreateBlockandBall : MonoBehaviour
             }
         }
 
-        return elements;
+        return element;
     }
 
 
     GameObject CreateSpeedUp(float posZ, float rotationZ)
     {
         // The pad sits half an interval past the ring, midway to the next one.
-        GameObject elements = Instantiate(SpeedupPrefabs, new Vector3(0, 0, posZ + intervalZ / 2),
+        GameObject element = Instantiate(SpeedupPrefabs, new Vector3(0, 0, posZ + intervalZ / 2),
             Quaternion.identity);
-        elements.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
-        elements.transform.SetParent(transform);
-        return elements;
+        element.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
+        element.transform.SetParent(transform);
+        return element;
     }
 
     GameObject CreateEndBlock(float posZ)
     {
-        GameObject elements = Instantiate(EndBlockPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
-        elements.transform.eulerAngles = new Vector3(0f, 0f, 0f);
-        elements.transform.SetParent(transform);
-        return elements;
+        GameObject element = Instantiate(EndBlockPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
+        element.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+        element.transform.SetParent(transform);
+        return element;
     }
 
     /// <summary>
@@ -750,18 +750,18 @@ public class CreateBlockandBall : MonoBehaviour
 
     GameObject CreateBlockBox(int mBlockStyle, float posZ, float rotationZ)
     {
-        GameObject elements = Instantiate(BlockBoxPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
-        elements.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
-        elements.transform.SetParent(transform);
-        Transform mCountText = elements.transform.Find("block/CountText");
+        GameObject element = Instantiate(BlockBoxPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
+        element.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
+        element.transform.SetParent(transform);
+        Transform mCountText = element.transform.Find("block/CountText");
         TextMeshPro txt = mCountText.GetComponent<TextMeshPro>();
         txt.text = mBlockStyle + string.Empty;
         txt.gameObject.SetActive(false);
-        Transform block = elements.transform.Find("block");
+        Transform block = element.transform.Find("block");
         MeshRenderer meshRenderer = block.GetComponent<MeshRenderer>();
         Material mat = materials[mBlockStyle];
         meshRenderer.material = mat;
-        Transform mid = elements.transform.Find("midpoint");
+        Transform mid = element.transform.Find("midpoint");
         if (mid)
         {
             if (mBlockStyle < materials.Length - 1)
@@ -777,7 +777,7 @@ public class CreateBlockandBall : MonoBehaviour
             }
         }
 
-        return elements;
+        return element;
     }
 
     /// <summary>
@@ -863,17 +863,17 @@ public class CreateBlockandBall : MonoBehaviour
 
     GameObject CreateBlockCross(int mBlockStyle, float posZ, float rotationZ)
     {
-        GameObject elements = Instantiate(BlockCrossPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
-        elements.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
-        elements.transform.SetParent(transform);
-        Transform mCountText = elements.transform.Find("block/CountText");
+        GameObject element = Instantiate(BlockCrossPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
+        element.transform.eulerAngles = new Vector3(0f, 0f, rotationZ);
+        element.transform.SetParent(transform);
+        Transform mCountText = element.transform.Find("block/CountText");
         TextMeshPro txt = mCountText.GetComponent<TextMeshPro>();
         txt.text = mBlockStyle + string.Empty;
         txt.gameObject.SetActive(false);
-        Transform block = elements.transform.Find("block");
+        Transform block = element.transform.Find("block");
         MeshRenderer meshRenderer = block.GetComponent<MeshRenderer>();
         Material mat = materials[mBlockStyle];
         meshRenderer.material = mat;
-        return elements;
+        return element;
     }
 }
