@@ -62,9 +62,9 @@ public class CreateCylinder : MonoBehaviour
             // 12 is the segment length; a different spacing would leave gaps or overlaps between
             // segments.
             lastPositionZ += 12;
-            GameObject obsLine = Instantiate(CylinderPrefabs, new Vector3(0, 0, lastPositionZ), Quaternion.identity);
-            obsLine.transform.SetParent(transform);
-            setCylinderMaterial(obsLine);
+            GameObject segment = Instantiate(CylinderPrefabs, new Vector3(0, 0, lastPositionZ), Quaternion.identity);
+            segment.transform.SetParent(transform);
+            setCylinderMaterial(segment);
         }
     }
 

@@ -11,27 +11,27 @@ public class InitGlobalObject : MonoBehaviour {
 	/// </summary>
 	void Awake()
 	{
-		GameObject obj1 = GameObject.Find (audioManagerPrefab.name);
-		if (obj1 == null) {
-			obj1 = Instantiate(audioManagerPrefab, Vector3.zero, Quaternion.identity);
+		GameObject audioManager = GameObject.Find (audioManagerPrefab.name);
+		if (audioManager == null) {
+			audioManager = Instantiate(audioManagerPrefab, Vector3.zero, Quaternion.identity);
 			// Renaming drops the "(Clone)" suffix that Instantiate adds, which lets the Find above
 			// match on later loads.
-			obj1.name = audioManagerPrefab.name;
-			DontDestroyOnLoad (obj1);
+			audioManager.name = audioManagerPrefab.name;
+			DontDestroyOnLoad (audioManager);
 		}
 
-		GameObject obj2 = GameObject.Find (crossPlatformPrefab.name);
-		if (obj2 == null) {
-			obj2 = Instantiate(crossPlatformPrefab, Vector3.zero, Quaternion.identity);
-			obj2.name = crossPlatformPrefab.name;
-			DontDestroyOnLoad (obj2);
+		GameObject crossPlatform = GameObject.Find (crossPlatformPrefab.name);
+		if (crossPlatform == null) {
+			crossPlatform = Instantiate(crossPlatformPrefab, Vector3.zero, Quaternion.identity);
+			crossPlatform.name = crossPlatformPrefab.name;
+			DontDestroyOnLoad (crossPlatform);
 		}
 
-		GameObject obj3 = GameObject.Find (leanLocalizationPrefab.name);
-		if (obj3 == null) {
-			obj3 = Instantiate(leanLocalizationPrefab, Vector3.zero, Quaternion.identity);
-			obj3.name = leanLocalizationPrefab.name;
-			DontDestroyOnLoad (obj3);
+		GameObject leanLocalization = GameObject.Find (leanLocalizationPrefab.name);
+		if (leanLocalization == null) {
+			leanLocalization = Instantiate(leanLocalizationPrefab, Vector3.zero, Quaternion.identity);
+			leanLocalization.name = leanLocalizationPrefab.name;
+			DontDestroyOnLoad (leanLocalization);
 		}
 	}
 }

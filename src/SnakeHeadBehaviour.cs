@@ -11,8 +11,8 @@ public class SnakeHeadBehaviour : MonoBehaviour
 		// Every head looks up one object named "GameLogic" in the scene; a rename or a missing
 		// object breaks this lookup.
 		mGamelogic = GameObject.Find ("GameLogic").GetComponent <GameLogic> ();
-		Transform block = this.transform.Find ("CountText");
-		mCountText = block.GetComponent<TextMeshPro> ();
+		Transform countText = transform.Find ("CountText");
+		mCountText = countText.GetComponent<TextMeshPro> ();
 		// The count label from the shared prefab is hidden on snake balls.
 		mCountText.gameObject.SetActive (false);
 	}
