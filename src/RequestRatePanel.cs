@@ -30,8 +30,7 @@ public class RequestRatePanel : MonoBehaviour {
 	public void rate()
 	{
 		AudioManager.Instance.PlayClickSound();
-		// Uses the same key as RequestRateLogic.KEY_HAS_RATED; both strings must stay equal.
-		GamePlayerPrefs.SetInt ("KEY_HAS_RATED", 1);
+		GamePlayerPrefs.SetInt (RequestRateLogic.KEY_HAS_RATED, 1);
 		CrossPlatform.Instance.RateGame ("YOUR_APP_ID");
 		Destroy (this.gameObject);
 		Resources.UnloadUnusedAssets ();
